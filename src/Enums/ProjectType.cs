@@ -1,0 +1,19 @@
+namespace ProjectRequestTest.Core.Enums
+{
+    /// <summary>
+    /// Type of the project 
+    /// </summary>
+    public enum ProjectType
+    {
+        Custom = 0,
+        Animals,
+        Automotive,
+        Blog,
+        Сonstructing,
+        Finance,
+        Insurance,
+        Medicine,
+        Social,
+        Shopping
+    }
+}
