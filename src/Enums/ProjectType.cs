@@ -9,7 +9,7 @@ namespace ProjectRequestTest.Core.Enums
         Animals,
         Automotive,
         Blog,
-        Сonstructing,
+        Constructing,
         Finance,
         Insurance,
         Medicine,
