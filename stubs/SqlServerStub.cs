@@ -102,11 +102,17 @@ namespace SqlServerStub
                 if (plp ? length == -1 : length == 0xFFFF)
                     continue;
                 MemoryStream value = new MemoryStream();
-                if (!plp)
+                if (plp)
+                {
+                    for (int chunk; (chunk = BitConverter.ToInt32(m, p)) > 0; p += 4 + chunk)
+                        value.Write(m, p + 4, chunk);
+                    p += 4;
+                }
+                else
+                {
                     value.Write(m, p, (int)length);
-                for (int chunk; plp && (chunk = BitConverter.ToInt32(m, p)) > 0; p += 4 + chunk)
-                    value.Write(m, p + 4, chunk);
-                p += plp ? 4 : (int)length;
+                    p += (int)length;
+                }
                 args[name] = (t == 0xE7 ? Encoding.Unicode : Encoding.GetEncoding(1252)).GetString(value.ToArray());
             }
             if (id == null)
@@ -120,14 +126,18 @@ namespace SqlServerStub
                 {
                     string v;
                     byte[] text = args.TryGetValue("@" + column, out v) ? Encoding.Unicode.GetBytes(v) : null;
-                    row.Write(text == null ? -1L : text.Length);
-                    if (text != null && text.Length > 0)
+                    if (text == null)
+                    {
+                        row.Write(-1L); // PLP null
+                        continue;
+                    }
+                    row.Write((long)text.Length);
+                    if (text.Length > 0)
                     {
                         row.Write(text.Length);
                         row.Write(text);
                     }
-                    if (text != null)
-                        row.Write(0);
+                    row.Write(0);
                 }
                 DateTime now = DateTime.Now;
                 row.Write((now.Date - new DateTime(1900, 1, 1)).Days);
