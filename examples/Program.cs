@@ -35,8 +35,8 @@ namespace ProjectRequestExample
                     ProjectType = EnumHelper<ProjectType>.Parse(args[4]),
                     Description = args[5]
                 };
-                identifier = service.Create(item);
-                Console.WriteLine("Saved request " + identifier);
+                Console.WriteLine("Saved request " + service.Create(item));
+                identifier = (int)item.Identifier;
             }
             ProjectRequestItem request = service.GetRequestByIdentifier(identifier);
             if (request == null)

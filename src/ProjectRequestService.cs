@@ -55,7 +55,7 @@ namespace ProjectRequestTest.Core
                     result = new ProjectRequestItem();
 
                     result.Id = Convert.ToInt32(dr[TableProjectRequest.ROWID.ToName()]);
-                    result.Identifier = Convert.ToInt32(dr[TableProjectRequest.ROWID.ToName()]);
+                    result.Identifier = Convert.ToInt32(dr[TableProjectRequest.Identifier.ToName()]);
                     if (dr[TableProjectRequest.ClientName.ToName()] != DBNull.Value)
                         result.ClientName = dr[TableProjectRequest.ClientName.ToName()].ToString();
                     if (dr[TableProjectRequest.Email.ToName()] != DBNull.Value)

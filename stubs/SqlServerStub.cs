@@ -121,6 +121,7 @@ namespace SqlServerStub
             {
                 BinaryWriter row = new BinaryWriter(new MemoryStream());
                 row.Write((byte)0xD1);
+                row.Write(0); // RequestId, set below
                 row.Write(id.Value);
                 foreach (string column in Columns)
                 {
@@ -142,23 +143,29 @@ namespace SqlServerStub
                 DateTime now = DateTime.Now;
                 row.Write((now.Date - new DateTime(1900, 1, 1)).Days);
                 row.Write((int)(now.TimeOfDay.Ticks * 3 / 100000));
+                byte[] saved = ((MemoryStream)row.BaseStream).ToArray();
+                int newId;
                 lock (Rows)
                 {
                     if (Rows.ContainsKey(id.Value))
-                        throw new Exception("Violation of PRIMARY KEY constraint 'PK_ProjectRequest'. Cannot insert duplicate key in object 'dbo.ProjectRequest'. The duplicate key value is (" + id + ").");
-                    Rows[id.Value] = ((MemoryStream)row.BaseStream).ToArray();
+                        throw new Exception("Violation of UNIQUE KEY constraint. Cannot insert duplicate key in object 'dbo.ProjectRequest'. The duplicate key value is (" + id + ").");
+                    newId = Rows.Count + 1; // IDENTITY(1,1)
+                    BitConverter.GetBytes(newId).CopyTo(saved, 1);
+                    Rows[id.Value] = saved;
                 }
                 w.Write(new byte[] { 0xAC, 7, 0 }); // RETURNVALUE of the output parameter
                 BVarChar(w, "@NewItemID");
                 w.Write(new byte[] { 1, 0, 0, 0, 0, 0, 0, 0x26, 4, 4 });
-                w.Write(id.Value);
+                w.Write(newId);
             }
             else if (proc == "ProjectRequest_LoadByIdentifier")
             {
                 w.Write((byte)0x81); // COLMETADATA: int and datetime as fixed types, strings as nvarchar(max)
-                w.Write((ushort)(Columns.Length + 2));
+                w.Write((ushort)(Columns.Length + 3));
                 w.Write(new byte[] { 0, 0, 0, 0, 0, 0, 0x38 });
                 BVarChar(w, "RequestId");
+                w.Write(new byte[] { 0, 0, 0, 0, 0, 0, 0x38 });
+                BVarChar(w, "Identifier");
                 foreach (string column in Columns)
                 {
                     w.Write(new byte[] { 0, 0, 0, 0, 1, 0, 0xE7, 0xFF, 0xFF });

@@ -30,10 +30,10 @@ namespace ProjectRequestTest.Core.Tests
             ProjectRequestItem item = NewItem();
             item.PhoneNumber = "+1 555 0100";
             item.Description = "A house, " + new string('x', 5000);
-            Assert.Equal(item.Identifier, service.Create(item));
+            int id = service.Create(item);
 
             ProjectRequestItem loaded = service.GetRequestByIdentifier((int)item.Identifier);
-            Assert.Equal(item.Identifier, loaded.Id);
+            Assert.Equal(id, loaded.Id);
             Assert.Equal(item.Identifier, loaded.Identifier);
             Assert.Equal(item.ClientName, loaded.ClientName);
             Assert.Equal(item.Email, loaded.Email);

@@ -1,5 +1,6 @@
 CREATE TABLE ProjectRequest (
-    RequestId INT NOT NULL PRIMARY KEY,
+    RequestId INT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Identifier INT NOT NULL UNIQUE,
     ClientName NVARCHAR(MAX) NULL,
     Email NVARCHAR(MAX) NULL,
     PhoneNumber VARCHAR(MAX) NULL,
@@ -20,13 +21,13 @@ CREATE PROCEDURE ProjectRequest_Save
     @UserIP VARCHAR(MAX) = NULL,
     @NewItemID INT OUTPUT
 AS
-    INSERT INTO ProjectRequest (RequestId, ClientName, Email, PhoneNumber, ProjectType, Description, UserIP)
+    INSERT INTO ProjectRequest (Identifier, ClientName, Email, PhoneNumber, ProjectType, Description, UserIP)
     VALUES (@Identifier, @ClientName, @Email, @PhoneNumber, @ProjectType, @Description, @UserIP)
-    SET @NewItemID = @Identifier
+    SET @NewItemID = SCOPE_IDENTITY()
 GO
 
 CREATE PROCEDURE ProjectRequest_LoadByIdentifier
     @Identifier INT
 AS
-    SELECT * FROM ProjectRequest WHERE RequestId = @Identifier
+    SELECT * FROM ProjectRequest WHERE Identifier = @Identifier
 GO

@@ -33,6 +33,7 @@ namespace ProjectRequestTest.Core.DbContext
     public enum TableProjectRequest
     {
         ROWID = 0,
+        Identifier,
         ClientName,
         Email,
         PhoneNumber,
