@@ -50,8 +50,7 @@ namespace ProjectRequestTest.Core
             {
                 byte[] bytes = new byte[4];
                 rng.GetBytes(bytes);
-                long rndnumb = 1 + (BitConverter.ToUInt32(bytes, 0) % 16777215);
-                return rndnumb;
+                return 1 + (BitConverter.ToUInt32(bytes, 0) % 16777215);
             }
         }
 
@@ -64,7 +63,7 @@ namespace ProjectRequestTest.Core
         {
             if (string.IsNullOrEmpty(email))
                 return false;
-            return System.Text.RegularExpressions.Regex.Match(email.Trim(), @"^\w+([-+.']\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*$").Success;
+            return Regex.Match(email.Trim(), @"^\w+([-+.']\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*$").Success;
         }
     }
 }
